@@ -115,7 +115,7 @@ public class AndroidMainfestScript
 							// String.Replace swaps every occurrence of the old value on that line,
 							// not just the part after the separator.
 							arrText[i] =  arrText[i].Replace(split[1], rpconent);
-						}else if(arrText[i]!=""){
+						}else if(!split[0].Equals("    Android")){
 							arrText[i] =  arrText[i].Replace(split[1], rpconent);
 						}
 
