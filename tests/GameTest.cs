@@ -47,13 +47,13 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>A restart of the program: the objects and statics go, PlayerPrefs' file stays.</summary>
-    protected static void Restart()
+    protected static void Restart(Action inMap = null)
     {
         string prefs = Engine.PrefsFile;
         Engine.Reset();
         Engine.PrefsFile = prefs;
         MiniGameManager.lastLevelPlayedIndex = MiniGameManager.lastLevelUnlocked = 0;
-        Start();
+        Start(inMap);
     }
 
     protected static void Do(params string[] commands)
