@@ -29,7 +29,7 @@ public static class Program
         while ((line = Console.ReadLine()) != null)
         {
             try { Command(line); }
-            catch (Exception e) { Console.WriteLine("error: " + e); }
+            catch (Exception e) { Console.WriteLine("error: " + e.Message); }
         }
         return 0;
     }
