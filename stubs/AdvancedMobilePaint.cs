@@ -62,7 +62,9 @@ namespace AdvancedMobilePaint
             y = (int)eventData.position.y;
             if (drawMode != DrawMode.Default) return;
             EquilizePixelUVs();
-            if (drawEnabled) Stamp(x, y);
+            if (!drawEnabled) return;
+            Stamp(x, y);
+            tex.Apply();
         }
 
         public void OnDrag(PointerEventData eventData)
@@ -73,6 +75,7 @@ namespace AdvancedMobilePaint
             int steps = Math.Max(Math.Abs(x - lastX), Math.Abs(y - lastY));
             for (int i = 1; i <= steps; i++)
                 Stamp(lastX + (x - lastX) * i / steps, lastY + (y - lastY) * i / steps);
+            tex.Apply();
             EquilizePixelUVs();
         }
 
@@ -106,7 +109,6 @@ namespace AdvancedMobilePaint
                     float dx = (px - cx) / rx, dy = (py - cy) / ry;
                     if (dx * dx + dy * dy <= 1 && Paintable(px, py)) tex.SetPixel(px, py, paintColor);
                 }
-            tex.Apply();
         }
 
         bool Paintable(int px, int py)

@@ -19,16 +19,22 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        Engine.Reset();
         Engine.PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid());
         Language("en-US");
+        NewRun();
+        Console.SetOut(Output);
+    }
+
+    /// <summary>No objects, and the scripts' statics as a start of the program has them.</summary>
+    static void NewRun()
+    {
+        Engine.Reset();
         MiniGameManager.lastLevelPlayedIndex = MiniGameManager.sublevelIndex = MiniGameManager.lastLevelUnlocked = 0;
         MiniGameManager.gameFinished = false;
         GlobalVariables.levelIsLoading = false;
         typeof(InertEnable).GetField("intime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         typeof(guoneishow).GetField("hasshow", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         FileManager.addht.Clear();
-        Console.SetOut(Output);
     }
 
     protected static void Language(string culture)
@@ -49,10 +55,7 @@ public abstract class GameTest : IDisposable
     /// <summary>A restart of the program: the objects and statics go, PlayerPrefs' file stays.</summary>
     protected static void Restart(Action inMap = null)
     {
-        string prefs = Engine.PrefsFile;
-        Engine.Reset();
-        Engine.PrefsFile = prefs;
-        MiniGameManager.lastLevelPlayedIndex = MiniGameManager.lastLevelUnlocked = 0;
+        NewRun();
         Start(inMap);
     }
 
