@@ -41,6 +41,10 @@ public class MiniGameManager : MonoBehaviour
         {
             DestroyImmediate(this.gameObject);
         }
+        else
+        {
+            instance = this;
+        }
 
         //Get unlock data
         if (PlayerPrefs.HasKey("LastLevelUnlocked")) {
@@ -79,9 +83,9 @@ public class MiniGameManager : MonoBehaviour
             return;
         }
 
-        // Completing with the final level unlocked marks the whole game finished before any
-        // unlock.
-        if (lastLevelUnlocked == gameData.levels.Count - 1)
+        // Completing the final level, or any level with the final one unlocked, marks the whole
+        // game finished before any unlock.
+        if (lastLevelUnlocked == gameData.levels.Count - 1 || lastLevelPlayedIndex == gameData.levels.Count - 1)
         {
             GameProgressCompleted();
         }

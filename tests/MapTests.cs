@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandIn;
 using Xunit;
 
 public class MapTests : GameTest
@@ -71,9 +72,19 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void FinishingWithTheLastLevelOpenFinishesTheGameAndTheMessageShowsOnce()
+    public void AMapReloadedBeforeAnythingAsksForTheManagerKeepsOneCopy()
     {
-        PlayerPrefs.SetInt("LastLevelUnlocked", 8);
+        Scenes.Register();
+        Engine.LoadSceneNow(Scenes.Map);
+        Engine.LoadSceneNow(Scenes.Map);
+        Assert.Single(Engine.AllObjects(), go => go.GetComponent<MiniGameManager>() != null);
+    }
+
+    // 0: the last level opened otherwise than by progress, as by a timer.
+    [Theory, InlineData(8), InlineData(0)]
+    public void FinishingWithTheLastLevelOpenFinishesTheGameAndTheMessageShowsOnce(int lastUnlocked)
+    {
+        PlayerPrefs.SetInt("LastLevelUnlocked", lastUnlocked);
         Start(() => Scenes.GameData.levels[8].miniGameLockType = EMiniGameLockType.Unlocked);
         Assert.Null(Find(Levels + "Level0"));
         Do("tap " + Levels + "Level8", "wait 1.1", "key space", "wait 1.1");
