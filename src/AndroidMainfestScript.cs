@@ -76,10 +76,9 @@ public class AndroidMainfestScript
 	public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr,  string rpconent)
     {
         MonoBehaviour.print(rpconent);
-        string file = fpath;
-        if (File.Exists(file))
+        if (File.Exists(fpath))
         {
-            string[] arrText = File.ReadAllLines(file);
+            string[] arrText = File.ReadAllLines(fpath);
             for (int i = 0; i < arrText.Length; i++)
             {
                 if (arrText[i].Contains(bjStr))
@@ -87,18 +86,17 @@ public class AndroidMainfestScript
                     arrText[i] = replace(arrText[i], bjStr, bfStr, afStr, rpconent);
                 }
             }
-            File.WriteAllLines(file, arrText);
+            File.WriteAllLines(fpath, arrText);
         }
     }
 
 	public void ReplaceValue1(string fpath, string bjStr, string fgf,  string rpconent)
 	{
 		MonoBehaviour.print(rpconent);
-		string file = fpath;
 		string tempname = "";
-		if (File.Exists(file))
+		if (File.Exists(fpath))
 		{
-			string[] arrText = File.ReadAllLines(file);
+			string[] arrText = File.ReadAllLines(fpath);
 			for (int i = 0; i < arrText.Length; i++)
 			{
 				if (arrText[i].Contains(bjStr))
@@ -124,7 +122,7 @@ public class AndroidMainfestScript
 				}
 				tempname = arrText[i];
 			}
-			File.WriteAllLines(file, arrText);
+			File.WriteAllLines(fpath, arrText);
 		}
 	}
 	/// <summary>
@@ -146,14 +144,10 @@ public class AndroidMainfestScript
         //剩余的字符串
         string mubanstr = jsstr.Substring(startid_find + bfStr.Length, jsstr.Length - (startid_find + bfStr.Length));
         int startid_findtotalstr = mubanstr.IndexOf(afStr); // 另一个双引号 结尾
-                                                            // 获取双引号前的字符串
-        string totalsstr = mubanstr.Substring(0, startid_findtotalstr);
-        // The old value is dropped here; only its length was needed to find the closing delimiter.
-        totalsstr = rpconent;
         //取双引号后的字符串
         string replacestr = mubanstr.Substring(startid_findtotalstr, mubanstr.Length - startid_findtotalstr);
         // 合并字符串
-        return beforstr + newfindstr + totalsstr + replacestr;
+        return beforstr + newfindstr + rpconent + replacestr;
 
     }
 
