@@ -44,10 +44,10 @@ public class MapButtonTimer : MonoBehaviour
         // Total wait in seconds, e.g. 1 h 2 min 5 s gives 3600 + 120 + 5 = 3725.
         notifTimer = secondsToWait + (60 * minutesToWait) + (3600 * hoursToWait);
 
-        if (PlayerPrefs.HasKey("MapButtonTimer" + this.name.ToString()))
+        if (PlayerPrefs.HasKey("MapButtonTimer" + this.name))
         {
             Debug.Log("resume timer");
-            prefsTempTime = PlayerPrefs.GetString("MapButtonTimer" + this.name.ToString());//Loaded end time
+            prefsTempTime = PlayerPrefs.GetString("MapButtonTimer" + this.name);//Loaded end time
             // On a failed parse endTime stays at its default, the difference is negative and the
             // timer finishes at once.
             DateTime.TryParse(prefsTempTime, out endTime);
@@ -73,14 +73,14 @@ public class MapButtonTimer : MonoBehaviour
     {
         Debug.Log("Timer Start");  
         // A running timer is never restarted, so reopening the level does not reset its end time.
-        if (PlayerPrefs.HasKey("MapButtonTimer" + this.name.ToString()))
+        if (PlayerPrefs.HasKey("MapButtonTimer" + this.name))
         {
             return;
         }
 
         currentTime = DateTime.Now;
         endTime = currentTime + timeToWait;
-        PlayerPrefs.SetString("MapButtonTimer" + this.name.ToString(), endTime.ToString());
+        PlayerPrefs.SetString("MapButtonTimer" + this.name, endTime.ToString());
         PlayerPrefs.Save();
 
         timeDifference = endTime.Subtract(currentTime);
@@ -126,7 +126,7 @@ public class MapButtonTimer : MonoBehaviour
         // The running coroutine reads endTime each tick, so the shortened time shows on the next
         // second.
         endTime = endTime.Subtract(rewardTick);        
-        PlayerPrefs.SetString("MapButtonTimer" + this.name.ToString(), endTime.ToString());
+        PlayerPrefs.SetString("MapButtonTimer" + this.name, endTime.ToString());
         PlayerPrefs.Save();
     }
 
@@ -137,9 +137,9 @@ public class MapButtonTimer : MonoBehaviour
         // started.
         StopCoroutine("CTimer");
 
-        if (PlayerPrefs.HasKey("MapButtonTimer" + this.name.ToString()))
+        if (PlayerPrefs.HasKey("MapButtonTimer" + this.name))
         {
-            PlayerPrefs.DeleteKey("MapButtonTimer" + this.name.ToString());
+            PlayerPrefs.DeleteKey("MapButtonTimer" + this.name);
             PlayerPrefs.Save();
         }
 
