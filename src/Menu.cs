@@ -16,11 +16,10 @@ public class Menu : MonoBehaviour
     {
         _animtor = GetComponent<Animator>();
         RectTransform rt = GetComponent<RectTransform>();
-        Vector2 tmp = new Vector2(0, 0);
         // Zero offsets make the panel fill its parent's anchors whatever size it was given in the
         // editor.
-        rt.offsetMin = tmp;
-        rt.offsetMax = tmp;
+        rt.offsetMin = Vector2.zero;
+        rt.offsetMax = Vector2.zero;
     }
 
     public void ResetObject()
