@@ -129,7 +129,7 @@ public class MapManager : MonoBehaviour
     public void PositionMapToLastUnlockedLevel(int index)
     {
         // Child 1 of the button is the point that gets centred vertically in the scroll view.
-        levelPositionInScroll = levelButtons[index].transform.GetChild(1).position;
+        levelPositionInScroll = levelButtons[index].GetChild(1).position;
         targetPositionInScroll = scrollTransform.position;
         // Moving the content by this delta brings the level's point to the scroll view's position.
         difference = targetPositionInScroll - levelPositionInScroll;
