@@ -18,14 +18,14 @@ public class Chinese_show : MonoBehaviour {
 		// chinese_show objects appear only for Chinese; english_show objects appear for every
 		// other language.
 		if(chinaShow==showType.chinese_show){
-			if (LanguageManager.getLanguageType() == LanguageZalvato.Chinese) {
+			if (LanguageManager.getLanguageType() == LanguageType.Chinese) {
 				this.gameObject.SetActive (true);
 			
 			} else {
 				this.gameObject.SetActive (false);
 			}
 		}if(chinaShow==showType.english_show){
-			if (LanguageManager.getLanguageType() == LanguageZalvato.Chinese) {
+			if (LanguageManager.getLanguageType() == LanguageType.Chinese) {
 				this.gameObject.SetActive (false);
 
 			} else {

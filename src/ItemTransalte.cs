@@ -14,11 +14,11 @@ public class ItemTransalte : MonoBehaviour {
 	void Start () {
 		// Runs only when the detected language and isChinese disagree; if both are Chinese or both
 		// are not, the original content stays.
-		if (LanguageManager.getLanguageType() != LanguageZalvato.Chinese && !LanguageManager._instance.isChinese)
+		if (LanguageManager.getLanguageType() != LanguageType.Chinese && !LanguageManager._instance.isChinese)
 		{
 			return;
 		}
-		if (LanguageManager.getLanguageType() == LanguageZalvato.Chinese && LanguageManager._instance.isChinese)
+		if (LanguageManager.getLanguageType() == LanguageType.Chinese && LanguageManager._instance.isChinese)
 		{
 			return;
 		}

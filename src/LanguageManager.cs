@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum LanguageZalvato { Chinese, English }
+public enum LanguageType { Chinese, English }
 
 /// <summary>
 /// Kept singleton for the texts: translates a part's texts with LanguageConfig's table when the
@@ -33,20 +33,20 @@ public class LanguageManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    public static LanguageZalvato getLanguageType()
+    public static LanguageType getLanguageType()
     {
         SystemLanguage language = Application.systemLanguage;
         if (language == SystemLanguage.Chinese || language == SystemLanguage.ChineseSimplified || language == SystemLanguage.ChineseTraditional)
         {
-            return LanguageZalvato.Chinese;
+            return LanguageType.Chinese;
         }
-        return LanguageZalvato.English;
+        return LanguageType.English;
     }
 
     public void changeTextPart(GameObject part)
     {
         FileManager.partText(part);
-        if ((getLanguageType() == LanguageZalvato.Chinese) == isChinese)
+        if ((getLanguageType() == LanguageType.Chinese) == isChinese)
         {
             return;
         }

@@ -8,7 +8,7 @@ public class guoneishow : MonoBehaviour {
     static bool hasshow;
 	// Use this for initialization
 	void Start () {
-		if (LanguageManager.getLanguageType() == LanguageZalvato.Chinese) {
+		if (LanguageManager.getLanguageType() == LanguageType.Chinese) {
             this.gameObject.SetActive(true);
             if (loading != null&&!hasshow)
             {
